@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using CarouselView.Maui;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
@@ -103,6 +102,12 @@ namespace PelvaVik
             toolbarGrid.Add(appLogo, 0, 0);
             toolbarGrid.Add(ilAdi, 0, 1);
             toolbarGrid.Add(btl, 0, 2);
+            var lbl_Duyurular = new Label { Text = "Duyurular", TextColor = Colors.White, FontSize = 13, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
+            lbl_Duyurular.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(async () => await Navigation.PushAsync(new Duyurular())) });
+            toolbarGrid.Add(lbl_Duyurular, 0, 0);
+            var lbl_DestekTalebi = new Label { Text = "Destek Talebi", TextColor = Colors.White, FontSize = 13, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
+            lbl_DestekTalebi.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(async () => await Navigation.PushAsync(new DestekTalebi())) });
+            toolbarGrid.Add(lbl_DestekTalebi, 0, 0);
             #endregion
 
             #region Plaka Entry
@@ -452,7 +457,7 @@ namespace PelvaVik
             }
             string dogrulamakodu = entry_DogrulamaKodu.Text;
             string Plaka = Convert.ToString(entry_Plaka.Text);
-            DateTime dpCekimTarihi = dp_CekimTarihi.Date;
+            DateTime dpCekimTarihi = dp_CekimTarihi.Date ?? default;
             if (string.IsNullOrEmpty(Plaka) || string.IsNullOrWhiteSpace(Plaka))
             {
                 ButonlariAc();

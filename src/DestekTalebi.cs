@@ -54,7 +54,7 @@ namespace PelvaVik
         }
         /// <summary>
         /// Runs from the toolbar "Gönder" item. Only a successful save leaves the page, by
-        /// replacing the whole main page with AracSorgu.
+        /// replacing the whole main page with AracSorgu in a new NavigationPage.
         /// </summary>
         async void Komut_Kaydet()
         {
@@ -74,7 +74,7 @@ namespace PelvaVik
                 await DisplayAlert("", "Talebiniz Kaydedildi", "Tamam");
                 // Cleared before the page is swapped out.
                 Editor_Aciklama.Text = "";
-                Application.Current.MainPage = new AracSorgu();
+                Application.Current.MainPage = new NavigationPage(new AracSorgu());
 
             }
             else

@@ -1,6 +1,6 @@
 namespace PelvaVik;
 
-public class Fontlar
+public partial class Fontlar
 {
     public Fontlar()
     {

@@ -17,7 +17,7 @@ namespace PelvaVik;
 /// </summary>
 public static class WS
 {
-    static string serviceUrl = "https://www.parking-service.example/VatandasMobilWS/VatandasWS.asmx";//WS ADRES
+    static string serviceUrl = Environment.GetEnvironmentVariable("PELVAVIK_WS") ?? "https://www.parking-service.example/VatandasMobilWS/VatandasWS.asmx";//WS ADRES
 
     /// <summary>
     /// Only reads the platform's reported network state. It sends no request, so a reachable
