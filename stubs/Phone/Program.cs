@@ -1,5 +1,5 @@
 // The start program: a plain stand-in for the phone that runs the app on this machine (see Telefon).
-// Without PELVAVIK_WS it starts the web service stand-in in this process on a free loopback port.
+// Flags: --ios (the phone reports iOS), --offline (it starts with no internet). Without PELVAVIK_WS it starts the web service stand-in in this process on a free loopback port.
 using PelvaVik.Phone;
 using PelvaVik.WebService;
 
@@ -13,7 +13,7 @@ if (Environment.GetEnvironmentVariable("PELVAVIK_WS") == null)
     Console.WriteLine("Web service stand-in: " + servis.Url);
 }
 var telefon = new Telefon();
-telefon.Baslat(ios: args.Contains("--ios"));
+telefon.Baslat(ios: args.Contains("--ios"), internetVar: !args.Contains("--offline"));
 Console.WriteLine("Type 'help' for the commands.");
 string satir;
 while ((satir = Console.ReadLine()) != null && satir.Trim() != "quit")

@@ -39,8 +39,9 @@ public class Telefon
     Page gorunen;
 
     /// <summary>Starts the app as Android does, then prints the first screen.</summary>
-    public void Baslat(bool ios = false)
+    public void Baslat(bool ios = false, bool internetVar = true)
     {
+        internet.NetworkAccess = internetVar ? NetworkAccess.Internet : NetworkAccess.None;
         System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("tr-TR");
         // The phone reaches no host outside this machine: an outside request fails at once.
         System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9");
@@ -123,7 +124,8 @@ public class Telefon
                 CrossFirebasePushNotification.Current.Token = parca[1];
                 break;
             case "goto":
-                var web = Gorunumler(UstSayfa()).OfType<WebView>().FirstOrDefault() ?? throw new KeyNotFoundException();
+                var web = Gorunumler(UstSayfa()).OfType<WebView>().FirstOrDefault();
+                if (web == null) { Console.WriteLine("(no web view on screen)"); return; }
                 var gidis = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, parca[1]);
                 ((IWebViewController)web).SendNavigating(gidis);
                 if (gidis.Cancel) return;
@@ -213,7 +215,7 @@ public class Telefon
             numaralar.Clear();
             var sayfa = UstSayfa();
             ekran.AppendLine("────────────────────────────────────────");
-            if (sayfa is RGPopup.Maui.Pages.PopupPage) ekran.AppendLine("(popup over: " + (AltSayfa().Title ?? "") + ")");
+            if (sayfa is RGPopup.Maui.Pages.PopupPage) ekran.AppendLine("(popup)");
             else if (NavigationPage.GetHasNavigationBar(sayfa))
             {
                 if (!string.IsNullOrEmpty(sayfa.Title)) ekran.AppendLine("== " + sayfa.Title + " ==");
@@ -392,7 +394,7 @@ public class Telefon
 
     sealed class Internet : IConnectivity
     {
-        public NetworkAccess NetworkAccess { get; private set; } = NetworkAccess.Internet;
+        public NetworkAccess NetworkAccess { get; set; }
         public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 
