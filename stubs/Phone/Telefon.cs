@@ -78,7 +78,9 @@ public class Telefon
     /// <summary>Runs one typed command, waits for the app to settle, then prints the screen.</summary>
     public void Komut(string satir)
     {
-        var parca = satir.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        // The command, its first word, and the rest of the line as typed (text may have spaces).
+        var bolum = Regex.Match(satir.TrimStart(), @"^(\S+)\s*(\S*) ?(.*)$").Groups;
+        string[] parca = { bolum[1].Value, bolum[2].Value, bolum[3].Value };
         string komut = parca[0].ToLowerInvariant();
         if (komut == "help") { Console.WriteLine(Yardim); return; }
         ui.Send(_ =>
@@ -101,7 +103,7 @@ public class Telefon
                 var giris = (InputView)numaralar[int.Parse(parca[1])];
                 if (!giris.IsEnabled) { Console.WriteLine("(that input is disabled)"); return; }
                 giris.Text = "";
-                foreach (char c in parca.Length > 2 ? parca[2] : "")
+                foreach (char c in parca[2])
                 {
                     if (giris.MaxLength >= 0 && (giris.Text ?? "").Length >= giris.MaxLength) break;
                     giris.Text = (giris.Text ?? "") + c;
