@@ -158,13 +158,7 @@ public class IsTestleri
     public void OdemeHatasindanBizeYazin()
     {
         using var app = new Uygulama();
-        app.Sorgula("34ABC123", Gun1);
-        app.Dokun("ÇEKİCİ ÜCRETİNİ ÖDE");
-        app.Yaz("Adı Soyadı", "Ali Veli");
-        app.Yaz("Kart Numarası", "5555444433332222");
-        app.Yaz("SKT", "1128");
-        app.Yaz("3 hane", "987");
-        app.Yaz("Telefon No", "321234567");
+        app.OdemeFormunuDoldur();
         app.Dokun("Ödeme Yap");
         string ekran = app.Yap("goto https://www.payment-gateway.example/Odeme/Hata3D.aspx?HataKodu=51");
         Assert.Contains("== Hata Oluştu ==", ekran);

@@ -56,11 +56,9 @@ public class KuralTestleri
     public void KartNumarasiDorderliGruplanir()
     {
         using var app = new Uygulama();
-        app.Sorgula("34ABC123", Gun1);
-        app.Dokun("ÇEKİCİ ÜCRETİNİ ÖDE");
+        app.OdemeFormunuDoldur();
         foreach (var (yazilan, gorunen) in new[] { ("4111a", "4111"), ("41112", "4111 2"), ("411122223", "4111 2222 3"), ("4111222233334", "4111 2222 3333 4"), ("41112222333344445", "4111 2222 3333 4444") })
             Assert.Contains("input (Kart Numarası): " + gorunen + "\n", app.Yaz("Kart Numarası", yazilan));
-        app.Yaz("Adı Soyadı", "Ali Veli");
         app.Yaz("Kart Numarası", "411122223333444");
         Assert.Contains("ALERT: 16 haneli Kart numarası yazınız", app.Dokun("Ödeme Yap"));
     }
@@ -69,14 +67,11 @@ public class KuralTestleri
     public void SonKullanmaVeTelefonMaskeKontrolleri()
     {
         using var app = new Uygulama();
-        app.Sorgula("34ABC123", Gun1);
-        app.Dokun("ÇEKİCİ ÜCRETİNİ ÖDE");
-        app.Yaz("Adı Soyadı", "Ali Veli");
-        app.Yaz("Kart Numarası", "4111222233334444");
-        app.Yaz("3 hane", "123");
+        app.OdemeFormunuDoldur();
         Assert.Contains("input (SKT Ay / Yıl): 00 / 2000", app.Yaz("SKT", "0000"));
         Assert.Contains("ALERT: Son Kul. Tarihi yazınız", app.Dokun("Ödeme Yap"));
         Assert.Contains("input (SKT Ay / Yıl): 04 / 2027", app.Yaz("SKT", "04/27"));
+        Assert.Contains("input (Telefon No): (5__) ___ __ __", app.Yaz("Telefon No", ""));
         Assert.Contains("ALERT: Geçerli telefon numarası yazınız", app.Dokun("Ödeme Yap"));
         app.Yaz("Telefon No", "000000000");
         Assert.Contains("ALERT: Geçerli telefon numarası yazınız", app.Dokun("Ödeme Yap"));
@@ -98,13 +93,7 @@ public class KuralTestleri
     public void BankaHataYonlendirmeleri()
     {
         using var app = new Uygulama();
-        app.Sorgula("34ABC123", Gun1);
-        app.Dokun("ÇEKİCİ ÜCRETİNİ ÖDE");
-        app.Yaz("Adı Soyadı", "Ali Veli");
-        app.Yaz("Kart Numarası", "4111222233334444");
-        app.Yaz("SKT", "0427");
-        app.Yaz("3 hane", "123");
-        app.Yaz("Telefon No", "321234567");
+        app.OdemeFormunuDoldur();
         app.Dokun("Ödeme Yap");
         Assert.Contains("web: https://www.payment-gateway.example/Odeme/3DSecure.aspx", app.Yap("goto https://www.payment-gateway.example/Odeme/3DSecure.aspx"));
         Assert.Contains("Hata Kodu: 99\nKart reddedildi\n", app.Yap("goto https://www.payment-gateway.example/Odeme/HataSanalPos.aspx?HataKodu=99&Hata=Kart%20reddedildi"));

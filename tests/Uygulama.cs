@@ -66,6 +66,18 @@ public sealed class Uygulama : IDisposable
         return Dokun("Araç Çekim Sorgula");
     }
 
+    /// <summary>Opens the payment form of the unpaid record 34ABC123 and fills it with a valid card.</summary>
+    public void OdemeFormunuDoldur()
+    {
+        Sorgula("34ABC123", new DateTime(2026, 12, 1));
+        Dokun("ÇEKİCİ ÜCRETİNİ ÖDE");
+        Yaz("Adı Soyadı", "Ali Veli");
+        Yaz("Kart Numarası", "4111222233334444");
+        Yaz("SKT", "0427");
+        Yaz("3 hane", "123");
+        Yaz("Telefon No", "321234567");
+    }
+
     public List<Cagri> Cagrilar(string metot)
     {
         lock (Servis.Calls) return Servis.Calls.Where(c => c.Method == metot).ToList();
