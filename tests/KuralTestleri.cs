@@ -19,7 +19,7 @@ public class KuralTestleri
             app.Yaz("input:", "34ABC123");
             Assert.Contains("ALERT: Lütfen doğrulama kodunu yazın", app.Dokun("Araç Çekim Sorgula"));
             Assert.Contains("ALERT: Doğrulama kodunu hatalı girdiniz!", app.Sorgula("34ABC123", Gun1, "0000"));
-            Assert.Empty(app.Servis.Calls.Where(c => c.Method.StartsWith("YF_")));
+            Assert.DoesNotContain(app.Servis.Calls, c => c.Method.StartsWith("YF_"));
 
             Assert.Contains("ALERT: Seçilen tarihte 99ZZZ999 plakalı araca ait çekim bilgisi bulunmamaktadır", app.Sorgula("99ZZZ999", Gun1));
             Assert.Equal("KayitBos", Assert.Single(app.Cagrilar("Log_VatandasLogAracSorgu")).Parameters["CekimTuru"]);
