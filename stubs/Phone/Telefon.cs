@@ -179,10 +179,11 @@ public class Telefon
             alertManager.GetType().GetMethod("Subscribe").Invoke(alertManager, null);
     }
 
+    /// <summary>Shows an alert and answers it with its cancel button, the only one the app gives.</summary>
     static Task<bool> Uyari(Page sayfa, AlertArguments uyari)
     {
         Console.WriteLine("ALERT: " + string.Join(" | ", new[] { uyari.Title, uyari.Message }.Where(s => !string.IsNullOrEmpty(s))) + "  [" + (uyari.Cancel ?? uyari.Accept) + "]");
-        return Task.FromResult(uyari.Accept == null);
+        return Task.FromResult(false);
     }
 
     /// <summary>Waits until the UI thread has no queued work and no unfinished async handler.</summary>
