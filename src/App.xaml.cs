@@ -60,10 +60,13 @@ public class App : Application
         CreateGuid();
         Global_Platform = Convert.ToString(DeviceInfo.Platform);
 
-        // Every connectivity change reruns the whole startup flow, replacing the main page each
-        // time, including when the connection is lost.
+        // Gaining or losing the internet reruns the whole startup flow, replacing the main page. A
+        // change that keeps the same access, such as moving between Wi-Fi and cellular, does not.
+        NetworkAccess sonErisim = Connectivity.NetworkAccess;
         Connectivity.ConnectivityChanged += (s, e) =>
         {
+            if (e.NetworkAccess == sonErisim) return;
+            sonErisim = e.NetworkAccess;
             GirisYap();
         };
         GirisYap();

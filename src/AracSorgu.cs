@@ -421,12 +421,12 @@ namespace PelvaVik
             else if (TurAdi.ToLower() == "diğer men")
             {
                 _otoparkUcret = NormalOtoparkUcreti;
-                decimal sonuc = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
+                _otoparkUcret = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
             }
             else if (TurAdi.ToLower() == "yasak park")
             {
                 _otoparkUcret = NormalOtoparkUcreti;
-                decimal sonuc = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
+                _otoparkUcret = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
             }
             else if (TurAdi.ToLower() == "genel güvenlik")
             {
@@ -500,7 +500,7 @@ namespace PelvaVik
                         if (CekimTuru == "Yasak Park" || CekimTuru == "Genel Güvenlik")
                         {
                             WS.Log_VatandasLogAracSorgu(App.Global_Platform, App.Global_IMEIveyaSIM, CrossFirebasePushNotification.Current.Token, App.Versiyon, App.Global_TlfNo, App.Global_MarkaModel, App.Global_IP, "YasakParkGenelGuvenlik", Plaka, "");
-                            string[] CekimBilgi_Datalari = WS.Get_CekimBilgisi(dpCekimTarihi.ToString("dd.MM.yyyy"), Plaka);
+                            string[] CekimBilgi_Datalari = WS.Get_CekimBilgisi(dpCekimTarihi.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture), Plaka);
                             if (CekimBilgi_Datalari != null && CekimBilgi_Datalari.Length > 1)
                             {
                                 AracSorgu.Plaka = Plaka;

@@ -22,7 +22,7 @@ public class AracSorguSonucu : ContentPage
         // Strips the car park word from the name because span3 already supplies it, so the
         // sentence reads "Aracınız <NAME> Otoparkındadır". ToUpper runs after the replacements, so
         // only text already upper-case in Otopark_Adi is matched.
-        Span span2 = new Span { Text = AracSorgu.Otopark_Adi.Replace("OTOPARKI", "").Replace("OTOPARK", "").Replace("OTOPARKİ", "").ToUpper(), TextColor = Color.FromArgb("#EA4335"), FontSize = 13 };
+        Span span2 = new Span { Text = AracSorgu.Otopark_Adi.Replace("OTOPARKI", "").Replace("OTOPARKİ", "").Replace("OTOPARK", "").ToUpper(), TextColor = Color.FromArgb("#EA4335"), FontSize = 13 };
         Span span3 = new Span { Text = " Otoparkındadır", FontSize = 13 };
         FormattedString aciklama = new FormattedString();
         aciklama.Spans.Add(span1);

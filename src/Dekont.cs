@@ -147,8 +147,8 @@ namespace PelvaVik
                     }
                 };
                 // In the mask, 5 and the zeros are mask characters. Value is compared below
-                // against the raw mask text and against the prompt-filled text, so changing the
-                // mask also means changing those two strings.
+                // against the raw mask text and checked for prompt characters, so changing the
+                // mask also means changing that string.
                 Entry_TelefonNo = new SfMaskedEntry() { Placeholder = "Telefon No", FontSize = 15, Keyboard = Keyboard.Numeric, MaskType = MaskedEntryMaskType.Simple, Mask = "(500) 000 00 00", ValidationMode = InputValidationMode.LostFocus, Value = GelenTelefonNo, VerticalOptions = LayoutOptions.Center };
                 Entry_TelefonNo.ValueChanged += Entry_TelefonNo_TextChanged;
 
@@ -174,10 +174,8 @@ namespace PelvaVik
                         await DisplayAlert("", "Geçerli telefon numarası yazınız", "Tamam");
                         return;
                     }
-                    // Rejects an untouched field, where only the fixed 5 shows and the rest are
-                    // prompt characters. A partly filled number passes both checks and goes to the
-                    // service as typed.
-                    if (Convert.ToString(Entry_TelefonNo.Value) == "(5__) ___ __ __")
+                    // Rejects an untouched or partly filled field, where prompt characters are left.
+                    if (Convert.ToString(Entry_TelefonNo.Value).Contains('_'))
                     {
                         await DisplayAlert("", "Geçerli telefon numarası yazınız", "Tamam");
                         return;

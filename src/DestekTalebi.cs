@@ -20,14 +20,14 @@ namespace PelvaVik
             {
                 HeightRequest = 150
             };
-            // Setting Text here raises TextChanged again, so text over 200 characters loses one
-            // character per pass until it is back to 200, with a toast on each pass.
+            // Text over 200 characters is cut back to 200 at once, with one toast. Setting Text here
+            // raises TextChanged again, which then finds nothing to cut.
             Editor_Aciklama.TextChanged += (s, e) =>
             {
                 string val = ((Editor)s).Text;
                 if (val.Length > 200)
                 {
-                    val = val.Remove(val.Length - 1);
+                    val = val.Remove(200);
                     ((Editor)s).Text = val;
                     DependencyService.Get<DS_ToastYap>().ToastYap("Bu alana maksimum 200 karakter yazılabilir");
                 }

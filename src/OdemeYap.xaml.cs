@@ -187,9 +187,9 @@ public class OdemeYap : ContentPage
             return;
         }
 
-        // The mask fixes the leading 5, so both the all-zero value and the unfilled prompt form
-        // are treated as no number given.
-        if (Convert.ToString(Entry_TelefonNo.Value) == "(500) 000 00 00" || Convert.ToString(Entry_TelefonNo.Value) == "(5__) ___ __ __")
+        // The mask fixes the leading 5, so both the all-zero value and a prompt form that is not
+        // filled to the end are treated as no number given.
+        if (Convert.ToString(Entry_TelefonNo.Value) == "(500) 000 00 00" || Convert.ToString(Entry_TelefonNo.Value).Contains('_'))
         {
             await DisplayAlert("", "Geçerli telefon numarası yazınız", "Tamam");
             return;

@@ -65,7 +65,7 @@ public static class WS
                 {
                     // Sortable local time with no fractional seconds and no zone offset, so the
                     // service reads it as an unqualified xsd:dateTime.
-                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                 }
 
 
@@ -75,7 +75,7 @@ public static class WS
                     DateTime? tarih = parametre.Value as DateTime?;
                     if (tarih.HasValue)
                     {
-                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                     }
                     else
                     {
@@ -215,7 +215,7 @@ public static class WS
 
                 if (parametre.Value is DateTime)
                 {
-                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                 }
 
 
@@ -225,7 +225,7 @@ public static class WS
                     DateTime? tarih = parametre.Value as DateTime?;
                     if (tarih.HasValue)
                     {
-                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                     }
                     else
                     {
@@ -346,7 +346,7 @@ public static class WS
 
                 if (parametre.Value is DateTime)
                 {
-                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                 }
 
 
@@ -356,7 +356,7 @@ public static class WS
                     DateTime? tarih = parametre.Value as DateTime?;
                     if (tarih.HasValue)
                     {
-                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                     }
                     else
                     {
@@ -478,7 +478,7 @@ public static class WS
 
                 if (parametre.Value is DateTime)
                 {
-                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                    parametrelerXml.AppendLine($"<{parametre.Key}>{((DateTime)parametre.Value).ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                 }
 
 
@@ -488,7 +488,7 @@ public static class WS
                     DateTime? tarih = parametre.Value as DateTime?;
                     if (tarih.HasValue)
                     {
-                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss")}</{parametre.Key}>");
+                        parametrelerXml.AppendLine($"<{parametre.Key}>{tarih.Value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)}</{parametre.Key}>");
                     }
                     else
                     {
@@ -575,8 +575,8 @@ public static class WS
             var responseXML = result.Content.ReadAsStringAsync().Result;
             // Characters that are illegal in XML are removed first, because XmlDocument.LoadXml
             // rejects them and a single bad character in server data would otherwise fail the
-            // whole call.
-            string cleanXml = new string(responseXML.Where(XmlConvert.IsXmlChar).ToArray());
+            // whole call. Both halves of a surrogate pair (an emoji, say) are kept.
+            string cleanXml = new string(responseXML.Where((c, i) => XmlConvert.IsXmlChar(c) || char.IsSurrogatePair(responseXML, i) || (i > 0 && char.IsSurrogatePair(responseXML, i - 1))).ToArray());
 
             var doc = new XmlDocument();
             doc.LoadXml(cleanXml);

@@ -13,7 +13,7 @@ public class IsTestleri
         using var app = new Uygulama();
         Assert.Contains("Araç Çekim Sorgula", app.Ekran);
         var kayit = Assert.Single(app.Cagrilar("Log_VatandasLogMobil")).Parameters;
-        Assert.Equal("356938035643809", kayit["IMEIveyaSIM"]);
+        Assert.Equal("", kayit["IMEIveyaSIM"]);
         Assert.Equal("StandIn Phone 1", kayit["MarkaModel"]);
         Assert.Equal(Plugin.FirebasePushNotifications.CrossFirebasePushNotification.Current.Token, kayit["Token"]);
         Assert.Equal("204", kayit["Versiyon"]);
@@ -29,6 +29,8 @@ public class IsTestleri
         Assert.Empty(app.Servis.Calls);
         app.Yap("internet on");
         Assert.Contains("Araç Çekim Sorgula", app.Ekran);
+        app.Dokun("Duyurular");
+        Assert.Contains("== Duyurular ==", app.Yap("internet on"));
     }
 
     [Fact]
@@ -56,11 +58,12 @@ public class IsTestleri
             var k = v.Kayitlar.Single(k => k.CekimId == 1001);
             k.CekimTarihSaat = giris.AddHours(9);
             k.OtoparkGirisTarihSaat = giris.AddHours(10);
+            v.TurYuzdeleri["Yasak Park"] = "50";
         });
         string ekran = app.Sorgula("34 ABC 123", giris);
         Assert.Contains("SORGU SONUCU EKRANI", ekran);
         foreach (var beklenen in new[] { "34ABC123", giris.AddHours(9).ToString("dd.MM.yyyy HH:mm:ss"), "Yaya geçidine park",
-            "Aracınız YENİKAPI  Otoparkındadır", "0212 555 00 00", "Kennedy Cad. No:12", "850 TL\n", "451,50 TL", "850 TL ÇEKİCİ ÜCRETİNİ ÖDE" })
+            "Aracınız YENİKAPI  Otoparkındadır", "0212 555 00 00", "Kennedy Cad. No:12", "850 TL\n", "225,75 TL", "850 TL ÇEKİCİ ÜCRETİNİ ÖDE" })
             Assert.Contains(beklenen, ekran);
     }
 

@@ -177,10 +177,11 @@ namespace Android.Runtime
 
 namespace Android.Telephony
 {
+    /// <summary>The phone runs Android 14: since Android 10 an ordinary app may read neither identifier.</summary>
     public class TelephonyManager
     {
-        public string DeviceId => "356938035643809";
-        public string SimSerialNumber => "8990011234567890123";
+        public string DeviceId => throw new Java.Lang.SecurityException("getDeviceId: The user does not meet the requirements to access device identifiers.");
+        public string SimSerialNumber => throw new Java.Lang.SecurityException("getSimSerialNumber: The user does not meet the requirements to access device identifiers.");
     }
 }
 
@@ -207,6 +208,13 @@ namespace Android.Widget
         public void Show() => Console.WriteLine("[toast] " + text);
 
         public void Cancel() => Console.WriteLine("[toast cancelled] " + text);
+    }
+}
+
+namespace Java.Lang
+{
+    public class SecurityException(string message) : Exception(message)
+    {
     }
 }
 

@@ -10,14 +10,22 @@ namespace PelvaVik.Platforms.Dependency
     {
         public string GetIMEI()
         {
-            TelephonyManager telephonyManager = (TelephonyManager)MainActivity.GlobalContextimiz.GetSystemService(Android.Content.Context.TelephonyService);
-            if (telephonyManager.DeviceId == null)
+            try
             {
-                return telephonyManager.SimSerialNumber;
+                TelephonyManager telephonyManager = (TelephonyManager)MainActivity.GlobalContextimiz.GetSystemService(Android.Content.Context.TelephonyService);
+                if (telephonyManager.DeviceId == null)
+                {
+                    return telephonyManager.SimSerialNumber;
+                }
+                else
+                {
+                    return telephonyManager.DeviceId;
+                }
             }
-            else
+            catch (Java.Lang.SecurityException)
             {
-                return telephonyManager.DeviceId;
+                // Since Android 10 an ordinary app may read neither identifier.
+                return "";
             }
         }
 
