@@ -18,12 +18,12 @@ public class AcSigortaKasko : ContentPage
         if (Turu == "TrafikSigorta") { Title = "Zorunlu Trafik Sigortası Sorgula"; HedefAdres = App.Ayar_TrafikSigortaURL; WS.Log_VatandasLogTrafikSigorta_v2(App.Global_Platform, App.Global_IMEIveyaSIM, CrossFirebasePushNotification.Current.Token, App.Versiyon, App.Global_TlfNo, App.Global_MarkaModel, App.Global_IP); }
         else if (Turu == "Kasko") { Title = "Kasko Sorgula"; HedefAdres = App.Ayar_KaskoURL; WS.Log_VatandasLogKasko_v2(App.Global_Platform, App.Global_IMEIveyaSIM, CrossFirebasePushNotification.Current.Token, App.Versiyon, App.Global_TlfNo, App.Global_MarkaModel, App.Global_IP); }
 
-        WebView b = new WebView() { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
-        b.Source = HedefAdres;
-        StackLayout a = new StackLayout();
+        WebView webView = new WebView() { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+        webView.Source = HedefAdres;
+        StackLayout stack = new StackLayout();
 
-        a.Children.Add(b);
+        stack.Children.Add(webView);
 
-        Content = a;
+        Content = stack;
     }
 }

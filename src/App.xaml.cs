@@ -193,19 +193,19 @@ public class App : Application
         {
             if (Microsoft.Maui.Devices.DeviceInfo.Platform == Microsoft.Maui.Devices.DevicePlatform.iOS)
             {
-                string[] AppAd = WS.Get_iOSGirisDoldur();
+                string[] GirisBilgileri = WS.Get_iOSGirisDoldur();
                 int arttir = 1;
 
-                Giris_SQLdekiSonSurum = AppAd[arttir]; arttir = arttir + 1;
-                Giris_ZorunluMu = AppAd[arttir]; arttir = arttir + 1;
+                Giris_SQLdekiSonSurum = GirisBilgileri[arttir]; arttir = arttir + 1;
+                Giris_ZorunluMu = GirisBilgileri[arttir]; arttir = arttir + 1;
             }
             else
             {
-                string[] AppAd = WS.Get_AndroidGirisDoldur();
+                string[] GirisBilgileri = WS.Get_AndroidGirisDoldur();
                 int arttir = 1;
 
-                Giris_SQLdekiSonSurum = AppAd[arttir]; arttir = arttir + 1;
-                Giris_ZorunluMu = AppAd[arttir]; arttir = arttir + 1;
+                Giris_SQLdekiSonSurum = GirisBilgileri[arttir]; arttir = arttir + 1;
+                Giris_ZorunluMu = GirisBilgileri[arttir]; arttir = arttir + 1;
             }
 
         }
@@ -226,23 +226,23 @@ public class App : Application
     {
         try
         {
-            string[] AppAd = WS.Get_AcilisAyarDoldur();
+            string[] Ayarlar = WS.Get_AcilisAyarDoldur();
             int arttir = 1;
 
-            OA_AracArsivAdresi = AppAd[arttir];arttir = arttir + 1; 
-            Ayar_FotografAcikMi = AppAd[arttir];arttir = arttir + 1;
-            Ayar_HaritaAcikMi = AppAd[arttir];arttir = arttir + 1;
-            Ayar_OdemeAcikMi = AppAd[arttir];arttir = arttir + 1;
-            Ayar_AracSorgulaIPSinir = AppAd[arttir];arttir = arttir + 1;
-            Ayar_AracSorgulaAcikMi = AppAd[arttir];arttir = arttir + 1;
-            Ayar_AracSorgulaMenTutanagiAcikMi = AppAd[arttir]; arttir = arttir + 1;
+            OA_AracArsivAdresi = Ayarlar[arttir];arttir = arttir + 1; 
+            Ayar_FotografAcikMi = Ayarlar[arttir];arttir = arttir + 1;
+            Ayar_HaritaAcikMi = Ayarlar[arttir];arttir = arttir + 1;
+            Ayar_OdemeAcikMi = Ayarlar[arttir];arttir = arttir + 1;
+            Ayar_AracSorgulaIPSinir = Ayarlar[arttir];arttir = arttir + 1;
+            Ayar_AracSorgulaAcikMi = Ayarlar[arttir];arttir = arttir + 1;
+            Ayar_AracSorgulaMenTutanagiAcikMi = Ayarlar[arttir]; arttir = arttir + 1;
             // These numeric fields go through Convert.ToInt32, so a non-numeric value throws and
             // stops the rest of the assignments.
-            Ayar_AracSorgulaCekiciUcreti = Convert.ToInt32(AppAd[arttir]);arttir = arttir + 1;
-            Ayar_TrafikSigortaAcikMi = Convert.ToInt32(AppAd[arttir]);arttir++;
-            Ayar_TrafikSigortaURL = AppAd[arttir];arttir++;
-            Ayar_KaskoAcikMi = Convert.ToInt32(AppAd[arttir]);arttir++;
-            Ayar_KaskoURL = AppAd[arttir]; arttir++;
+            Ayar_AracSorgulaCekiciUcreti = Convert.ToInt32(Ayarlar[arttir]);arttir = arttir + 1;
+            Ayar_TrafikSigortaAcikMi = Convert.ToInt32(Ayarlar[arttir]);arttir++;
+            Ayar_TrafikSigortaURL = Ayarlar[arttir];arttir++;
+            Ayar_KaskoAcikMi = Convert.ToInt32(Ayarlar[arttir]);arttir++;
+            Ayar_KaskoURL = Ayarlar[arttir]; arttir++;
 
 
 

@@ -43,17 +43,15 @@ public class AracSorguSonucu_Men : ContentPage
 
         #region AracMenNedeni
 
-        var men_img = new Label { FontFamily = Fontlar.Fa_Solid, Text = "\uf1B9 ", TextColor = Color.FromArgb("#4285f4"), FontSize = 15, };
+        var sasiNoImg = new Label { FontFamily = Fontlar.Fa_Solid, Text = "\uf1B9 ", TextColor = Color.FromArgb("#4285f4"), FontSize = 15, };
 
-        var img_Text = new Label { Text = "Şasi No", FontSize = 13 };
+        var sasiNoText = new Label { Text = "Şasi No", FontSize = 13 };
 
-        // Holds the Şasi No caption, despite its variable name; it is placed in row 2 beside
-        // SasiNo.
-        var sanclikBirimAdres = new StackLayout
+        var sasiNoStackLayout = new StackLayout
         {
             Spacing = 5,
             Orientation = StackOrientation.Horizontal,
-            Children = { men_img, img_Text }
+            Children = { sasiNoImg, sasiNoText }
         };
 
         var plakaImg = new Label { FontFamily = Fontlar.Fa_Solid, Text = "\uf1B9 ", TextColor = Color.FromArgb("#4285f4"), FontSize = 15, };
@@ -300,7 +298,7 @@ public class AracSorguSonucu_Men : ContentPage
         grid.Add(aracBilgilerEtiket, 0, 0);
         grid.Add(plakaStackLayout, 0, 1);
         grid.Add(Plaka, 1, 1);
-        grid.Add(sanclikBirimAdres, 0, 2);
+        grid.Add(sasiNoStackLayout, 0, 2);
         grid.Add(SasiNo, 1, 2);
         grid.Add(men_Tarih, 0, 3);
         grid.Add(CekimTarihi, 1, 3);
@@ -351,8 +349,8 @@ public class AracSorguSonucu_Men : ContentPage
     
     async void Btn_MenEdilmistir_Clicked(object sender, EventArgs e)
     {
-        var girilen_Deger = $"{AracSorgu.MenSasiNo} şaşi numaralı ve {AracSorgu.Plaka} plakalı araç {AracSorgu.Cekim_TarihSaat} tarih ve saatte {AracSorgu.CekimSebebi} sebebiyle trafikten men edilmiştir. {AracSorgu.BirimAdi} birimine müracaat ediniz.";
-        await DisplayAlert("", girilen_Deger, "Tamam");
+        var mesaj = $"{AracSorgu.MenSasiNo} şaşi numaralı ve {AracSorgu.Plaka} plakalı araç {AracSorgu.Cekim_TarihSaat} tarih ve saatte {AracSorgu.CekimSebebi} sebebiyle trafikten men edilmiştir. {AracSorgu.BirimAdi} birimine müracaat ediniz.";
+        await DisplayAlert("", mesaj, "Tamam");
     }
 
 

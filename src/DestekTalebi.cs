@@ -65,11 +65,11 @@ namespace PelvaVik
                 return;
             }
 
-            string Dosya_Yolu = "";
+            string KullaniciKodu = "";
 
             // Single quotes are stripped before sending, so "it's" is stored as "its". The page
             // only moves on when the reply is exactly "Başarılı".
-            if (WS.Insert_DestekTalebi(Editor_Aciklama.Text.Replace("'",""), Dosya_Yolu) == "Başarılı")
+            if (WS.Insert_DestekTalebi(Editor_Aciklama.Text.Replace("'",""), KullaniciKodu) == "Başarılı")
             {
                 await DisplayAlert("", "Talebiniz Kaydedildi", "Tamam");
                 // Cleared before the page is swapped out.

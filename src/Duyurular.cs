@@ -233,7 +233,7 @@ namespace PelvaVik
             public TuruView(DuyuruModelObject Veriler)
             {
                 BackgroundColor = App.AltBolum_AcikGri_Renk;
-                Label LblServis = new Label
+                Label LblTuru = new Label
                 {
                     Text = Veriler.Turu,
                     FontSize = 9,
@@ -252,7 +252,7 @@ namespace PelvaVik
                     Children =
                     {
                         new Label{Text="\uf05a", FontFamily=Fontlar.Fa_Solid, FontSize=20},
-                        LblServis
+                        LblTuru
                     }
                 };
                 Content = stackl;
@@ -264,7 +264,7 @@ namespace PelvaVik
             public TarihSaatView(DuyuruModelObject Veriler)
             {
                 BackgroundColor = App.AltBolum_AcikGri_Renk;
-                Label LblServis = new Label
+                Label LblTarihSaat = new Label
                 {
                     Text = Veriler.TarihSaat.ToString("dd.MM.yyyy HH:mm"),
                     FontSize = 9,
@@ -283,7 +283,7 @@ namespace PelvaVik
                     Children =
                     {
                         new Label{Text="\uf783", FontFamily=Fontlar.Fa_Solid, FontSize=20},
-                        LblServis
+                        LblTarihSaat
                     }
                 };
                 Content = stackl;

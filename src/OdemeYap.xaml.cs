@@ -236,7 +236,7 @@ public class OdemeYap : ContentPage
 
         // This page submits itself on load, so the card data is posted to the gateway as a form as
         // soon as the WebView renders it.
-        var EPostaHtml = @"<html>
+        var OdemeFormuHtml = @"<html>
                           <head>
                             <meta name=""viewport"" content=""width=device-width"" />
                             <title>MpiForm</title>
@@ -268,23 +268,23 @@ public class OdemeYap : ContentPage
         // attribute-encoded, so quotes or angle brackets in user input cannot end the value="..."
         // attribute.
         string GidilecekUrl = "https://www.payment-gateway.example/Odeme/Ode.aspx";
-        EPostaHtml = EPostaHtml.Replace("@GidilecekUrl", GidilecekUrl);
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@GidilecekUrl", GidilecekUrl);
         // "@CekimId" and the other tokens are plain text replacements. A token name that is a
         // prefix of another would replace part of the longer one, so the current names must stay
         // distinct.
-        EPostaHtml = EPostaHtml.Replace("@CekimId", HttpUtility.HtmlAttributeEncode(CekimId));
-        EPostaHtml = EPostaHtml.Replace("@Tutar", HttpUtility.HtmlAttributeEncode(Tutar));
-        EPostaHtml = EPostaHtml.Replace("@Plaka", HttpUtility.HtmlAttributeEncode(Plaka));
-        EPostaHtml = EPostaHtml.Replace("@KKAdiSoyadi", HttpUtility.HtmlAttributeEncode(KKAdiSoyadi));
-        EPostaHtml = EPostaHtml.Replace("@KKNo", HttpUtility.HtmlAttributeEncode(KKNo));
-        EPostaHtml = EPostaHtml.Replace("@KKSKT", HttpUtility.HtmlAttributeEncode(KKSKT));
-        EPostaHtml = EPostaHtml.Replace("@KKCVC", HttpUtility.HtmlAttributeEncode(KKCVC));
-        EPostaHtml = EPostaHtml.Replace("@TelefonNo", HttpUtility.HtmlAttributeEncode(TelefonNo));
-        EPostaHtml = EPostaHtml.Replace("@EPosta", HttpUtility.HtmlAttributeEncode(EPosta));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@CekimId", HttpUtility.HtmlAttributeEncode(CekimId));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@Tutar", HttpUtility.HtmlAttributeEncode(Tutar));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@Plaka", HttpUtility.HtmlAttributeEncode(Plaka));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@KKAdiSoyadi", HttpUtility.HtmlAttributeEncode(KKAdiSoyadi));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@KKNo", HttpUtility.HtmlAttributeEncode(KKNo));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@KKSKT", HttpUtility.HtmlAttributeEncode(KKSKT));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@KKCVC", HttpUtility.HtmlAttributeEncode(KKCVC));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@TelefonNo", HttpUtility.HtmlAttributeEncode(TelefonNo));
+        OdemeFormuHtml = OdemeFormuHtml.Replace("@EPosta", HttpUtility.HtmlAttributeEncode(EPosta));
 
         WebView webView = new WebView
         {
-            Source = new HtmlWebViewSource { Html = EPostaHtml },
+            Source = new HtmlWebViewSource { Html = OdemeFormuHtml },
             HorizontalOptions = LayoutOptions.FillAndExpand,
             VerticalOptions = LayoutOptions.FillAndExpand
         };
@@ -415,13 +415,13 @@ public class OdemeYap : ContentPage
             Label lbl_Plaka = new Label { FormattedText = new FormattedString { Spans = { new Span { Text = "\uF1B9 ", FontFamily = Fontlar.Fa_Solid, TextColor = Color.FromArgb("#4285f4"), FontSize = 17 }, new Span { Text = $"Aracın Plakası", FontSize = 13 } } } };
             Plaka = new Label { Text = AracSorgu.Plaka.ToUpper(), FontSize = 14, HorizontalOptions = LayoutOptions.EndAndExpand, TextColor = Colors.Black };
 
-            Label lbl_Plaka1 = new Label { FormattedText = new FormattedString { Spans = { new Span { Text = "\uF540 ", FontFamily = Fontlar.Fa_Solid, TextColor = Color.FromArgb("#4285f4"), FontSize = 17 }, new Span { Text = $"Bulunduğu Otopark", FontSize = 13 } } } };
+            Label lbl_BulunduguOtopark = new Label { FormattedText = new FormattedString { Spans = { new Span { Text = "\uF540 ", FontFamily = Fontlar.Fa_Solid, TextColor = Color.FromArgb("#4285f4"), FontSize = 17 }, new Span { Text = $"Bulunduğu Otopark", FontSize = 13 } } } };
             BulunduguOtopark = new Label { Text = AracSorgu.Otopark_Adi, FontSize = 14, HorizontalOptions = LayoutOptions.EndAndExpand, TextColor = Colors.Black };
 
             gridStack.Add(lbl_Plaka, 0, 0);
             gridStack.Add(Plaka, 1, 0);
 
-            gridStack.Add(lbl_Plaka1, 0, 1);
+            gridStack.Add(lbl_BulunduguOtopark, 0, 1);
             gridStack.Add(BulunduguOtopark, 1, 1);
 
             Content = gridStack;
