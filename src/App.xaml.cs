@@ -101,7 +101,7 @@ public class App : Application
                 // An update is forced only when the server version is strictly greater and the
                 // flag is exactly "Evet". If Giris_Doldur failed and left the version empty,
                 // Convert.ToInt32 throws here and the catch shows the startup error page.
-                if (Convert.ToInt32(Giris_SQLdekiSonSurum) > Convert.ToInt32(App.Versiyon) && Giris_ZorunluMu == "Evet") { GuncellemeVarMi = "Evet"; }
+                if (Convert.ToInt32(Giris_SQLdekiSonSurum) > App.Versiyon && Giris_ZorunluMu == "Evet") { GuncellemeVarMi = "Evet"; }
 
                 if (GuncellemeVarMi == "Evet")
                 {
@@ -315,8 +315,7 @@ public class App : Application
     /// </summary>
     private ContentPage GuncellemeVarHataEkraniPageiOS()
     {
-        Button b = new Button { Text = "Güncelle", TextColor = Colors.White,BackgroundColor = Renk_Mavi,WidthRequest=100 };
-        Button BtnYenile = b;
+        Button BtnYenile = new Button { Text = "Güncelle", TextColor = Colors.White,BackgroundColor = Renk_Mavi,WidthRequest=100 };
         BtnYenile.Clicked += (sender, e) =>
         {
             DependencyService.Get<DS_CihazBilgileri>().OpenStore();
@@ -339,8 +338,7 @@ public class App : Application
 
     private ContentPage GuncellemeVarHataEkraniPageAndroid()
     {
-        Button b = new Button { Text = "Güncelle", TextColor = Colors.White, BackgroundColor = Renk_Mavi, WidthRequest = 100 };
-        Button BtnYenile = b;
+        Button BtnYenile = new Button { Text = "Güncelle", TextColor = Colors.White, BackgroundColor = Renk_Mavi, WidthRequest = 100 };
         BtnYenile.Clicked += (sender, e) =>
         {
             DependencyService.Get<DS_CihazBilgileri>().OpenStore();
@@ -396,7 +394,7 @@ public class App : Application
 
     public static View PageYukleniyor(string Mesaj)
     {
-        StackLayout a = new StackLayout()
+        return new StackLayout()
         {
             VerticalOptions = LayoutOptions.CenterAndExpand,
             HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -406,12 +404,11 @@ public class App : Application
                     new ActivityIndicator { IsRunning = true }
                 }
         };
-        return a;
     }
 
     public static View PageHata(string Mesaj)
     {
-        StackLayout a = new StackLayout()
+        return new StackLayout()
         {
             VerticalOptions = LayoutOptions.Center,
             HorizontalOptions = LayoutOptions.Center,
@@ -421,12 +418,11 @@ public class App : Application
                     new Microsoft.Maui.Controls.Label { Text = Mesaj, HorizontalTextAlignment = TextAlignment.Center,FontSize =14 },
                 }
         };
-        return a;
     }
 
     public static View PageIkonveMesajli(string GelenMesaj)
     {
-        StackLayout a = new StackLayout()
+        return new StackLayout()
         {
             VerticalOptions = LayoutOptions.Center,
             HorizontalOptions = LayoutOptions.Center,
@@ -436,7 +432,6 @@ public class App : Application
                     new Microsoft.Maui.Controls.Label { Text = GelenMesaj, HorizontalTextAlignment = TextAlignment.Center,FontSize =14 },
                 }
         };
-        return a;
     }
 
     //STATİK SAYFALAR

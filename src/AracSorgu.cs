@@ -51,9 +51,7 @@ namespace PelvaVik
         }
         public AracSorgu()
         {
-            Random rand = new();
-            int result_rand = rand.Next(1234, 9999);
-            DogrulamaKodumuz = result_rand.ToString();
+            DogrulamaKodumuz = new Random().Next(1234, 9999).ToString();
             YFios.SetIPhoneSafeArea(this);
             NavigationPage.SetHasNavigationBar(this, false);
             #region Toolbar Area
@@ -412,21 +410,18 @@ namespace PelvaVik
 
             int HesaplaKacGun = WS.YF_HesaplaKacGun(OtoparkGiris_TarihSaatimiz);
 
-            decimal _otoparkUcret = default(decimal);
+            decimal _otoparkUcret = 0;
             if (TurAdi.ToLower() == "yakalamalı")
             {
                 _otoparkUcret = HacizliOtoparkUcreti;
-                decimal sonuc = 1 * _otoparkUcret;
             }
             else if (TurAdi.ToLower() == "diğer men")
             {
-                _otoparkUcret = NormalOtoparkUcreti;
-                _otoparkUcret = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
+                _otoparkUcret = NormalOtoparkUcreti * CekimTuruYuzdeligi / 100;
             }
             else if (TurAdi.ToLower() == "yasak park")
             {
-                _otoparkUcret = NormalOtoparkUcreti;
-                _otoparkUcret = 1 * (_otoparkUcret * CekimTuruYuzdeligi / 100);
+                _otoparkUcret = NormalOtoparkUcreti * CekimTuruYuzdeligi / 100;
             }
             else if (TurAdi.ToLower() == "genel güvenlik")
             {
@@ -456,7 +451,7 @@ namespace PelvaVik
                 return;
             }
             string dogrulamakodu = entry_DogrulamaKodu.Text;
-            string Plaka = Convert.ToString(entry_Plaka.Text);
+            string Plaka = entry_Plaka.Text;
             DateTime dpCekimTarihi = dp_CekimTarihi.Date ?? default;
             if (string.IsNullOrEmpty(Plaka) || string.IsNullOrWhiteSpace(Plaka))
             {
@@ -485,9 +480,7 @@ namespace PelvaVik
             }
             Plaka = Plaka.Replace("'", "").Replace(" ", "");
             dogrulamakodu = dogrulamakodu.Replace("'", "");
-            Random rd2 = new();
-            int result_rd2 = rd2.Next(1234, 9999);
-            DogrulamaKodumuz = result_rd2.ToString();
+            DogrulamaKodumuz = new Random().Next(1234, 9999).ToString();
             lbl_DogrulamaKoduSayilari.Text = DogrulamaKodumuz;
             entry_DogrulamaKodu.Text = "";
             if (WS.YF_IPBanVarMi(App.Global_IP) == 0)

@@ -128,8 +128,8 @@ namespace PelvaVik
                 return;
             }
 
-            string GirilenAdSoyad = Convert.ToString(entry_AdSoyad.Text);
-            string GirilenMesaj = Convert.ToString(editor_Mesaj.Text);
+            string GirilenAdSoyad = entry_AdSoyad.Text;
+            string GirilenMesaj = editor_Mesaj.Text;
 
             // Single quotes are dropped from both texts before sending, so "O'Neil" arrives as
             // "ONeil".

@@ -119,7 +119,7 @@ public class OdemeYap : ContentPage
         // page's life.
         Entry_KK_Numara.TextChanged -= Entry_KK_Numara_TextChanged;
 
-        var text = Convert.ToString(Entry_KK_Numara.Text).Replace(" ", "");
+        var text = Entry_KK_Numara.Text.Replace(" ", "");
         var TextFormat = "";
 
         if (!ExtensionManager.IsNumeric(text) && !string.IsNullOrEmpty(text))
@@ -199,7 +199,7 @@ public class OdemeYap : ContentPage
             // Spaces become underscores and diacritics are removed after upper-casing, so the
             // holder name goes out as plain A–Z text without spaces.
             string KKAdiSoyadi = Strings.RemoveDiacritics(Entry_KK_AdiSoyadi.Text.Replace(" ", "_").ToUpper());
-            string KKNo = Convert.ToString(Entry_KK_Numara.Text).Replace(" ", "");
+            string KKNo = Entry_KK_Numara.Text.Replace(" ", "");
             // Entry_SKT.Value is "MM / 20YY", as the mask "00 / \2\000" fixes "/" and "20" as
             // literal characters. Index 7 is the two year digits and index 0 the month, so "04 /
             // 2027" becomes "2704", year before month.
@@ -221,7 +221,7 @@ public class OdemeYap : ContentPage
             }
             string CekimId = AracSorgu.CekimId;
             string TelefonNo = Convert.ToString(Entry_TelefonNo.Value);
-            string EPosta = Convert.ToString(Entry_EPosta.Text);
+            string EPosta = Entry_EPosta.Text;
             Yonlendir(CekimId, Tutar, Plaka, KKAdiSoyadi, KKNo, KKSKT, KKCVC, TelefonNo, EPosta);
         }
     }
@@ -368,7 +368,7 @@ public class OdemeYap : ContentPage
                 Padding = 1,
                 RowSpacing = 1,
                 ColumnSpacing = 1,
-                BackgroundColor = Color.FromArgb("#E3E3E3"),
+                BackgroundColor = App.Kenarlik_OrtaGri_Renk,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 ColumnDefinitions =
                 {
@@ -437,7 +437,7 @@ public class OdemeYap : ContentPage
                 Padding = 1,
                 RowSpacing = 1,
                 ColumnSpacing = 1,
-                BackgroundColor = Color.FromArgb("#E3E3E3"),
+                BackgroundColor = App.Kenarlik_OrtaGri_Renk,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 ColumnDefinitions =
                 {

@@ -186,7 +186,7 @@ public static class WS
             XElement responseElement = xdoc.Descendants(ns + MetotAdi + "Result").FirstOrDefault();
             if (responseElement != null)
             {
-                veri = Convert.ToString(responseElement.Value);
+                veri = responseElement.Value;
 
             }
 
@@ -794,7 +794,6 @@ public static class ExtensionManager
     /// </summary>
     public static bool IsNumeric(this string value)
     {
-        long number = 0;
-        return long.TryParse(value, out number);
+        return long.TryParse(value, out _);
     }
 }
